@@ -30,6 +30,7 @@ public class CameraController : MonoBehaviour
     {
         ClearBuff();
         SettingsManager.mouseSensChange.AddListener(() => { Sensitivity = 3 + (SettingsManager.tMouseSens * 12f); });
+        SettingsManager.mouseSensChange.Invoke();
     }
 
 	void Update()

@@ -44,6 +44,7 @@ public class MainGameLogic : MonoBehaviour
 
         Localization.OnChangeLoc.AddListener(() => { shortStats.text = string.Format("{0}: {1}, {2}: {3}",
             Localization.GetVal("stat_kills"), killCount, Localization.GetVal("stat_score"), playerScore); });
+        Localization.OnChangeLoc.Invoke();
     }
 
     void Update()

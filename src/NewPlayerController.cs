@@ -63,6 +63,7 @@ public class NewPlayerController : MonoBehaviour
             float dist = Vector3.Distance(hit.point, spotStart);
             float velocity = -m_RigidBody.velocity.y / 5f;
             m_RigidBody.AddForce(Vector3.up * (_h - dist + velocity) * floatingForce * Time.deltaTime, ForceMode.VelocityChange);
+            if (!Grounded) GetComponent<FootSteps>().OnLand();
             Grounded = true;
 
             Debug.DrawRay(spotStart, -transform.up * _h, Color.green);
@@ -70,6 +71,7 @@ public class NewPlayerController : MonoBehaviour
         else
         {
             Debug.DrawRay(spotStart, -transform.up * _h, Color.red);
+            if (Grounded) GetComponent<FootSteps>().OnFall();
             Grounded = false;
         }
 

@@ -30,6 +30,7 @@ public class SettingsManager : MonoBehaviour
     {
         instance = this;
         Localization.Init();
+        volumeChange.AddListener(() => { AudioListener.volume = tMainVol / 10f; });
         LoadSettings();
     }
 
@@ -52,6 +53,7 @@ public class SettingsManager : MonoBehaviour
         tMouseSens = PlayerPrefs.GetFloat("mouseSens", defaultMouseSens);
 
         Localization.Set(lang);
+        volumeChange.Invoke();
         settingsLoaded.Invoke();
     }
 }

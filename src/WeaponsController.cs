@@ -179,11 +179,12 @@ public class WeaponsController : MonoBehaviour
 		if (ActiveWeapon.m_WeaponType == WeaponType.shotgun)
 		{
 			int repeats = ActiveWeapon.bulletsPerClip - ActiveWeapon.bulletsLeft;
-			while (repeats > 0)
+			while (repeats > 0 && (ActiveWeapon.bulletsReserve > 0 || ActiveWeapon.InfiniteAmmo))
 			{
 				AudioClip rel_sound = ActiveWeapon.ReloadSound[0];
 				wepAS.PlayOneShot(rel_sound);
 				ActiveWeapon.bulletsLeft++;
+				if (!ActiveWeapon.InfiniteAmmo) ActiveWeapon.bulletsReserve--;
 				AmmoHUDUpdate();
 				yield return new WaitForSeconds(rel_sound.length);
 				repeats--;
