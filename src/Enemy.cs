@@ -6,7 +6,7 @@ using UnityEngine;
 public class Enemy : MonoBehaviour
 {
     public float speed = 2f;
-    public float attackDistance = 1.5f;
+    public float attackDistance = 2f;
     public float attackDamage = 10f;
     public float attackRate = 1f;
 
