@@ -23,7 +23,6 @@ public class Bullet : MonoBehaviour
             HS hs = hit.collider.GetComponentInParent<HS>();
             if (hs != null) hs.GiveDamage(damage, hit.collider.tag == "Head");
             Destroy(gameObject);
-            enabled = false;
             return;
         }
         transform.position += transform.forward * step;
