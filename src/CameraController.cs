@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Events;
 
 /// <summary>
 /// A simple, effective FPS camera rotation script
@@ -20,6 +21,7 @@ public class CameraController : MonoBehaviour
 	public float mouseY;
 
     private const int m_historyBufferSize = 16;
+    private UnityAction applySensitivity;
 
 	void Awake()
     {        
@@ -29,8 +31,13 @@ public class CameraController : MonoBehaviour
     void Start()
     {
         ClearBuff();
-        SettingsManager.mouseSensChange.AddListener(() => { Sensitivity = 3 + (SettingsManager.tMouseSens * 12f); });
+        SettingsManager.mouseSensChange.AddListener(applySensitivity = () => { Sensitivity = 3 + (SettingsManager.tMouseSens * 12f); });
         SettingsManager.mouseSensChange.Invoke();
+    }
+
+    void OnDestroy()
+    {
+        SettingsManager.mouseSensChange.RemoveListener(applySensitivity);
     }
 
 	void Update()

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.Events;
 
 public class MainGameLogic : MonoBehaviour
 {
@@ -27,6 +28,7 @@ public class MainGameLogic : MonoBehaviour
     public int playerScore;
 
     public int curStage;
+    private UnityAction showShortStats;
 
     private void Start()
     {
@@ -42,9 +44,14 @@ public class MainGameLogic : MonoBehaviour
         }
         else UnPause();
 
-        Localization.OnChangeLoc.AddListener(() => { shortStats.text = string.Format("{0}: {1}, {2}: {3}",
+        Localization.OnChangeLoc.AddListener(showShortStats = () => { shortStats.text = string.Format("{0}: {1}, {2}: {3}",
             Localization.GetVal("stat_kills"), killCount, Localization.GetVal("stat_score"), playerScore); });
         Localization.OnChangeLoc.Invoke();
+    }
+
+    private void OnDestroy()
+    {
+        Localization.OnChangeLoc.RemoveListener(showShortStats);
     }
 
     void Update()

@@ -25,13 +25,19 @@ public class SettingsManager : MonoBehaviour
 
     public int defaultQuality = 2;
     public static int lang;
+    private UnityAction applyVolume;
 
     private void Awake()
     {
         instance = this;
         Localization.Init();
-        volumeChange.AddListener(() => { AudioListener.volume = tMainVol / 10f; });
+        volumeChange.AddListener(applyVolume = () => { AudioListener.volume = tMainVol / 10f; });
         LoadSettings();
+    }
+
+    private void OnDestroy()
+    {
+        volumeChange.RemoveListener(applyVolume);
     }
 
     // Сохранить

@@ -136,6 +136,7 @@ public class WeaponsController : MonoBehaviour
 		{
 			gunsHUD.Setammo(wepSlot, wep.bulletsLeft + "/" + wep.bulletsReserve);
 		}
+		StopAllCoroutines();
 		StartCoroutine(swichWeapon(wepSlot));
 	}
 
@@ -202,15 +203,15 @@ public class WeaponsController : MonoBehaviour
 			{
 				ActiveWeapon.bulletsLeft = ActiveWeapon.bulletsPerClip;
 			}
-			else if (ActiveWeapon.bulletsReserve >= ActiveWeapon.bulletsPerClip)
+			else if (ActiveWeapon.bulletsReserve >= ActiveWeapon.bulletsPerClip - ActiveWeapon.bulletsLeft)
 			{
+				ActiveWeapon.bulletsReserve -= ActiveWeapon.bulletsPerClip - ActiveWeapon.bulletsLeft;
 				ActiveWeapon.bulletsLeft = ActiveWeapon.bulletsPerClip;
-				ActiveWeapon.bulletsReserve -= ActiveWeapon.bulletsPerClip;
 
 			}
 			else
 			{
-				ActiveWeapon.bulletsLeft = ActiveWeapon.bulletsReserve;
+				ActiveWeapon.bulletsLeft += ActiveWeapon.bulletsReserve;
 				ActiveWeapon.bulletsReserve = 0;
 			}
 		}

@@ -119,7 +119,15 @@ public class GameTests : System.IDisposable
         Run("30");
         Gun(1).bulletsLeft = 10;
         Run("1 R");
-        Assert.Contains("Ammo: 30\nAmmoReserve: +30", Run("80"));
+        Assert.Contains("Ammo: 30\nAmmoReserve: +40", Run("120"));
+        Gun(1).bulletsLeft = 10;
+        Gun(1).bulletsReserve = 5;
+        Run("1 R");
+        Assert.Contains("Ammo: 15\nAmmoReserve: +0", Run("120"));
+        Gun(1).bulletsReserve = 60;
+        Run("1 R");
+        Pickup(PickUp.PickupType.sg);
+        Assert.Matches("Gun2: > Shotgun 6/12(.|\n)*sounds: pickup_gun x1 gun_take x1\n", Run("150") + "\n");
     }
 
     [Fact]
@@ -235,10 +243,14 @@ public class GameTests : System.IDisposable
         Start();
         Run("mouse 1 0 10");
         float slowYaw = Player<Transform>().eulerAngles.y;
+        CameraController oldCamera = Player<NewPlayerController>().cameraController;
+        UnityEngine.UI.Text oldStats = MainGameLogic.instance.shortStats;
         Start();
         Run("sens 1");
         Assert.Contains("volume 0.30", Run("volume 3"));
         Assert.Contains("Stats: Убийства: 0, Очки: 0", Run("lang 1"));
+        Assert.Equal("Kills: 0, Score: 0", oldStats.text);
+        Assert.True(oldCamera.Sensitivity < 15f);
         Run("mouse 1 0 10");
         Assert.True(Player<Transform>().eulerAngles.y > slowYaw);
         Start();

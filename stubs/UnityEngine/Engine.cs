@@ -25,6 +25,7 @@ public static class Engine
 
     public static void Reset()
     {
+        foreach (GameObject go in objects.ToArray()) if (!go.destroyed) Remove(go);
         objects.Clear();
         routines.Clear();
         destroys.Clear();
@@ -72,6 +73,8 @@ public static class Engine
         if (Advance(r)) routines.Add(r);
     }
 
+    internal static void StopCoroutines(MonoBehaviour owner) { routines.RemoveAll(r => r.owner == owner); }
+
     private static bool Advance(Routine r)
     {
         if (!r.steps.MoveNext()) return false;
@@ -85,6 +88,7 @@ public static class Engine
     private static void Remove(GameObject go)
     {
         go.destroyed = true;
+        foreach (Component c in go.components) if (c is MonoBehaviour) Call(c, "OnDestroy");
         objects.Remove(go);
         go.transform.parent?.children.Remove(go.transform);
         foreach (Transform child in go.transform.children.ToArray()) Remove(child.gameObject);

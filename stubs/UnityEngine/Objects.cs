@@ -145,6 +145,7 @@ public class MonoBehaviour : Behaviour
 
     public void StartCoroutine(IEnumerator routine) { Engine.StartCoroutine(this, routine); }
     public void StartCoroutine(string methodName, object value) { StartCoroutine((IEnumerator)GetType().GetMethod(methodName, Engine.AnyMember).Invoke(this, new[] { value })); }
+    public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 }
 
 public class WaitForSeconds

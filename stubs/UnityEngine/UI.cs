@@ -1,5 +1,4 @@
 // Plain stand-in for Unity, written from what the game's scripts call: UI text and image, events.
-using System;
 
 namespace UnityEngine.UI
 {
@@ -16,11 +15,14 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.Events
 {
+    public delegate void UnityAction();
+
     public class UnityEvent
     {
-        private Action calls;
+        private UnityAction calls;
 
-        public void AddListener(Action call) { calls += call; }
+        public void AddListener(UnityAction call) { calls += call; }
+        public void RemoveListener(UnityAction call) { calls -= call; }
         public void Invoke() { if (calls != null) calls(); }
     }
 }
