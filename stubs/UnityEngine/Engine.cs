@@ -26,7 +26,6 @@ public static class Engine
     public static void Reset()
     {
         foreach (GameObject go in objects.ToArray()) if (!go.destroyed) Remove(go);
-        objects.Clear();
         routines.Clear();
         destroys.Clear();
         Physics.touching.Clear();
