@@ -20,7 +20,6 @@ public class CameraController : MonoBehaviour
 	public float mouseX;
 	public float mouseY;
 
-    private const int m_historyBufferSize = 16;
     private UnityAction applySensitivity;
 
 	void Awake()
@@ -56,7 +55,7 @@ public class CameraController : MonoBehaviour
 	}
 
     private void ClearBuff() {
-        for (int i = 0; i < m_historyBufferSize * 2; i++) {
+        for (int i = 0; i < HISTORY_BUFFER_SIZE * 2; i++) {
             m_history[i] = 0f;
         }
     }
