@@ -38,7 +38,7 @@ public class MainGameLogic : MonoBehaviour
         GameConf.InputActive = true;
         if (firstRun)
         {
-            keyInstructions.gameObject.SetActive(true);
+            keyInstructions.SetActive(true);
             GameConf.SetPause(true);
             firstRun = false;
         }

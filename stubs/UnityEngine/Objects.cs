@@ -90,7 +90,6 @@ public class GameObject : Object
 
     public bool activeSelf { get; private set; }
     public bool activeInHierarchy => activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-    public GameObject gameObject => this;
 
     public void SetActive(bool value) { activeSelf = value; }
 
