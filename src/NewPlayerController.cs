@@ -58,7 +58,7 @@ public class NewPlayerController : MonoBehaviour
         //RaySpot control
         Vector3 spotStart = transform.position + Vector3.up;
         RaycastHit hit;
-        if (Physics.Raycast(spotStart, -transform.up, out hit, _h, (int)groundLayers))
+        if (Physics.Raycast(spotStart, -transform.up, out hit, _h, groundLayers))
         {
             float dist = Vector3.Distance(hit.point, spotStart);
             float velocity = -m_RigidBody.velocity.y / 5f;
