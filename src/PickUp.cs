@@ -61,7 +61,7 @@ public class PickUp : MonoBehaviour {
             NewPlayerController player = other.GetComponent<NewPlayerController>();
             switch (pickUp) {
                 case PickupType.smg:
-                    player. Weapons.AddWeapon(1);
+                    player.Weapons.AddWeapon(1);
                     Utils.PlayAudioClip(puckUpSounds[0], transform.position, 1f);
                     break;
                 case PickupType.sg:
